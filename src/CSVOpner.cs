@@ -1,6 +1,8 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Text;
 using System.Timers;
 
@@ -53,7 +55,7 @@ namespace CSV_Opener
         {
             // Starting the COM server creates an EXCEL process, whose executable path is read
             // below.
-            Activator.CreateInstance(Type.GetTypeFromProgID("Excel.Application"));
+            var excel = Activator.CreateInstance(Type.GetTypeFromProgID("Excel.Application"));
 
             var excelPath = "";
             foreach (var p in Process.GetProcesses())
@@ -62,6 +64,10 @@ namespace CSV_Opener
                     excelPath = p.MainModule.FileName;
                     break;
                 }
+
+            // The hidden automation instance was only needed for that path: quit and release it.
+            excel.GetType().InvokeMember("Quit", BindingFlags.InvokeMethod, null, excel, null);
+            Marshal.ReleaseComObject(excel);
 
             // Quotes keep a path containing spaces as one argument.
             Process.Start(new ProcessStartInfo { FileName = excelPath, Arguments = "\"" + f + "\"" });
