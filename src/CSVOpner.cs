@@ -51,7 +51,7 @@ namespace CSV_Opener
             }
         }
 
-        private static void OpenMicrosoftExcel(string f)
+        private static void OpenMicrosoftExcel(string filename)
         {
             // Starting the COM server creates an EXCEL process, whose executable path is read
             // below.
@@ -70,7 +70,7 @@ namespace CSV_Opener
             Marshal.ReleaseComObject(excel);
 
             // Quotes keep a path containing spaces as one argument.
-            Process.Start(new ProcessStartInfo { FileName = excelPath, Arguments = "\"" + f + "\"" });
+            Process.Start(new ProcessStartInfo { FileName = excelPath, Arguments = "\"" + filename + "\"" });
         }
     }
 }
