@@ -24,7 +24,7 @@ namespace CSV_Opener
                     var bom = new byte[] { 0xEF, 0xBB, 0xBF };
                     var bomStr = Encoding.UTF8.GetString(bom);
                     var content = File.ReadAllText(filename);
-                    // Running the tool twice on the same file prepends the mark again.
+                    // ReadAllText drops a mark already there, so a second run still leaves one.
                     File.WriteAllText(filename, bomStr + content);
 
                     // Only checks that the COM class is registered, not that the program is
